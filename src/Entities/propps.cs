@@ -1,0 +1,30 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace DoCoNoid.Entities
+{
+    /// <summary>
+    /// draw keeps the source rectangle's Y and height, forces a width of 128, and uses the width
+    /// argument as the source X offset.
+    /// </summary>
+    class Propps
+    {
+        private Texture2D texture;
+        private Rectangle rectangle;
+        private Vector2 position;
+        
+        public Propps (Texture2D tex, Rectangle rect, Vector2 pos)
+        {
+            texture = tex;
+            rectangle = rect;
+            position = pos;
+        }
+
+        public void draw (SpriteBatch spriteBatch, int width)
+        {
+            rectangle.Width = 128;
+            rectangle.X = width;
+            spriteBatch.Draw(texture, position, rectangle, Color.White);
+        }
+    }
+}
