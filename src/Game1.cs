@@ -832,6 +832,8 @@ namespace DoCoNoid
             sbb.Draw(rt2d, new Rectangle(0, 0, graphics.PreferredBackBufferWidth, graphics.PreferredBackBufferHeight), Color.White);
 
             sbb.End();
+            rt2d.Dispose();
+            sbb.Dispose();
 
             base.Draw(gameTime);
         }
