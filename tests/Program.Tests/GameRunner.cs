@@ -90,7 +90,16 @@ namespace Program.Tests
             return typeof(Game1).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(game, args);
         }
 
-        class Script : GameComponent
+        /// <summary>Set true to have the next frame read back; Frame then holds its pixels.</summary>
+        public static bool Capture;
+        public static Color[] Frame;
+
+        public static Color Pixel(int x, int y)
+        {
+            return Frame[y * 800 + x];
+        }
+
+        class Script : DrawableGameComponent
         {
             readonly Queue<Func<Game1, bool>> steps;
             int frames;
@@ -100,6 +109,17 @@ namespace Program.Tests
             {
                 this.steps = new Queue<Func<Game1, bool>>(steps);
                 UpdateOrder = 100;
+                DrawOrder = 100;
+            }
+
+            public override void Draw(GameTime gameTime)
+            {
+                if (Capture)
+                {
+                    Frame = new Color[800 * 600];
+                    GraphicsDevice.GetBackBufferData(Frame);
+                    Capture = false;
+                }
             }
 
             public override void Update(GameTime gameTime)
