@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -70,24 +72,48 @@ namespace Program.Tests
             return g => --left <= 0;
         }
 
-        public static T Get<T>(this Game1 game, string field)
+        /// <summary>From the intro into play on level 1.</summary>
+        public static Func<Game1, bool>[] IntoPlay()
         {
-            return (T)Field(field).GetValue(game);
+            return ToTitle().Concat(new Func<Game1, bool>[]
+            {
+                g => Pad.Press(Pad.Start) && g.gamestate == "entering",
+                g => Pad.Release(Pad.Start) && Pad.Press(Pad.A) && g.gamestate == "gameplay",
+                g => Pad.Release(Pad.A),
+            }).ToArray();
         }
 
-        public static void Set(this Game1 game, string field, object value)
+        /// <summary>Launches a ball with A and waits until it is in play.</summary>
+        public static Func<Game1, bool> Launch()
         {
-            Field(field).SetValue(game, value);
+            return g => Pad.Press(Pad.A) && g.Get<IList>("ballList").Count > 0 && Pad.Release(Pad.A);
         }
 
-        static FieldInfo Field(string name)
+        /// <summary>Game over with the given score: the last ball is put below the paddle to fall.</summary>
+        public static Func<Game1, bool>[] GameOver(int score)
         {
-            return typeof(Game1).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            return new Func<Game1, bool>[]
+            {
+                g => { g.Set("ballsLeft", 1); g.Set("score", score); return true; },
+                Launch(),
+                g => { g.Get<IList>("ballList")[0].Set("position", new Vector2(100, 560)); return true; },
+                g => g.gamestate == "gameover",
+            };
         }
 
-        public static object Call(this Game1 game, string method, params object[] args)
+        public static T Get<T>(this object o, string field)
         {
-            return typeof(Game1).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(game, args);
+            return (T)Field(o, field).GetValue(o);
+        }
+
+        public static void Set(this object o, string field, object value)
+        {
+            Field(o, field).SetValue(o, value);
+        }
+
+        static FieldInfo Field(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
         }
 
         /// <summary>Set true to have the next frame read back; Frame then holds its pixels.</summary>
