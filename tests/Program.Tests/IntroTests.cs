@@ -1,23 +1,31 @@
 using System;
 using System.Linq;
+using DoCoNoid;
+using Microsoft.Xna.Framework;
 using Xunit;
 
 namespace Program.Tests
 {
     public class IntroTests
     {
-        // J1: the game starts on the intro; Start after the intro delay opens the title.
+        // J1: the game starts on the intro in a whole 800x600 window; Start after the intro delay
+        // opens the title.
         [Fact]
         public void StartOnTheIntroOpensTheTitle()
         {
-            int introFrames = 0;
-            GameRunner.Play(GameRunner.ToTitle().Prepend(g =>
+            GameRunner.Play(new Func<Game1, bool>[]
             {
-                Assert.Equal("intro", g.gamestate);
-                Assert.Equal(800, g.GraphicsDevice.PresentationParameters.BackBufferWidth);
-                Assert.Equal(600, g.GraphicsDevice.PresentationParameters.BackBufferHeight);
-                return ++introFrames > 30;
-            }).ToArray());
+                GameRunner.Wait(30),
+                g => GameRunner.Capture = true,
+                g =>
+                {
+                    Assert.Equal("intro", g.gamestate);
+                    Color intro = new Color(20, 30, 60);
+                    Assert.Equal(intro, GameRunner.Pixel(0, 0));
+                    Assert.Equal(intro, GameRunner.Pixel(799, 599));
+                    return true;
+                },
+            }.Concat(GameRunner.ToTitle()).ToArray());
         }
     }
 }
