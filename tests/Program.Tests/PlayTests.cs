@@ -106,8 +106,82 @@ namespace Program.Tests
                 g => Player(g).Get<int>("playerWidth") == 128,
                 g => { Drop(g, "WiderBrick", 5, 40, 580); return true; },
                 g => Player(g).Get<int>("playerWidth") == 64,
+                g =>
+                {
+                    int x = (int)Player(g).Get<float>("playerX");
+                    Drop(g, "ShieldlBrick", 1, x, 490);
+                    Drop(g, "SteelBallBrick", 3, x + 16, 490);
+                    Drop(g, "MultiballBrick", 4, x + 32, 490);
+                    return true;
+                },
+                g => g.Get<IList>("pwrList").Count == 0,
+                g =>
+                {
+                    Assert.Equal(8, g.Get<IList>("shieldList").Count);
+                    Assert.True(g.steelBool);
+                    Assert.Equal(2, g.Get<IList>("ballList").Count);
+                    return true;
+                },
                 g => { g.Set("ballsLeft", 4); g.Set("score", 5010); return true; },
                 g => g.Get<IList>("pwrList").Cast<object>().Any(p => p.Get<int>("pwrType") == 6),
+            }));
+        }
+
+        /// <summary>Puts the ball on the brick; the next frame hits it.</summary>
+        static bool Hit(Game1 g, object brick)
+        {
+            Ball(g).Set("position", brick.Get<Vector2>("position") + new Vector2(8, 4));
+            return true;
+        }
+
+        // J6 rules: a full combo raises the multiplier; a two-hit brick is marked by its first hit
+        // and removed by its second, each scoring 10 x the multiplier; sliding bricks move a pixel
+        // a frame and wrap at the wall.
+        [Fact]
+        public void TwoHitBricksMultiplierAndSlidingBricks()
+        {
+            object brick = null, slider = null;
+            int x = 0;
+            GameRunner.Play(Steps(GameRunner.IntoPlay(), new Func<Game1, bool>[]
+            {
+                GameRunner.Launch(),
+                g =>
+                {
+                    IList blocks = g.Get<IList>("blockList");
+                    while (blocks.Count > 2) blocks.RemoveAt(1);
+                    brick = blocks[0];
+                    brick.Set("twoHits", true);
+                    g.Set("combo", 8);
+                    g.Set("multiplyer", 2);
+                    return true;
+                },
+                g => g.Get<int>("multiplyer") == 3 && g.Get<int>("combo") == 0 && Hit(g, brick),
+                g =>
+                {
+                    Assert.Equal(2, Bricks(g));
+                    Assert.False(brick.Get<bool>("twoHits"));
+                    Assert.Equal(30, g.Get<int>("score"));
+                    return Hit(g, brick);
+                },
+                g =>
+                {
+                    Assert.Equal(1, Bricks(g));
+                    Assert.Equal(60, g.Get<int>("score"));
+                    g.Set("activeLevel", 6);
+                    g.getMap();
+                    g.buildMap();
+                    slider = g.Get<IList>("blockList").Cast<object>().First(b => b.Get<bool>("movingRight"));
+                    x = slider.Get<Rectangle>("rectangle").X;
+                    return true;
+                },
+                g =>
+                {
+                    Assert.Equal(x + 1, slider.Get<Rectangle>("rectangle").X);
+                    slider.Set("rectangle", new Rectangle(608, 0, 32, 16));
+                    slider.Set("position", new Vector2(608, 0));
+                    return true;
+                },
+                g => slider.Get<Rectangle>("rectangle").X == 32,
             }));
         }
 
