@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using DoCoNoid;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.GamerServices;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -64,6 +65,12 @@ namespace Program.Tests
                 g => { Pad.Press(Pad.Start); return g.gamestate == "title"; },
                 g => Pad.ReleaseAll(),
             };
+        }
+
+        /// <summary>Back opens the exit box.</summary>
+        public static Func<Game1, bool> OpenExitBox()
+        {
+            return g => Pad.Press(Pad.Back) && Guide.IsVisible;
         }
 
         public static Func<Game1, bool> Wait(int frames)

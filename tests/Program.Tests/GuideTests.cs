@@ -9,18 +9,13 @@ namespace Program.Tests
 {
     public class GuideTests
     {
-        static Func<Game1, bool> OpenExitBox()
-        {
-            return g => Pad.Press(Pad.Back) && Guide.IsVisible;
-        }
-
         // J12: Back on the title asks "Exit to Xbox Home?"; Yes (Y) exits once the sync has stopped.
         [Fact]
         public void BackThenYesExitsTheGame()
         {
             GameRunner.Play(GameRunner.ToTitle().Concat(new[]
             {
-                OpenExitBox(),
+                GameRunner.OpenExitBox(),
                 g => Pad.Release(Pad.Back) && Pad.Press(Pad.Y) && g.gamestate == "exiting",
                 g => false, // only the game's own Exit ends the run
             }).ToArray());
@@ -32,7 +27,7 @@ namespace Program.Tests
         {
             GameRunner.Play(GameRunner.ToTitle().Concat(new[]
             {
-                OpenExitBox(),
+                GameRunner.OpenExitBox(),
                 g => Pad.Release(Pad.Back) && Pad.Press(Pad.B) && !Guide.IsVisible,
                 GameRunner.Wait(10),
                 g => g.gamestate == "title",

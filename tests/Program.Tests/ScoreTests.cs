@@ -109,7 +109,7 @@ namespace Program.Tests
                 },
                 g => { SignedInGamer.SignOut(); return true; },
                 g => sync.Get<object>("scores") == g.Get<object>("mScores"),
-                g => Pad.Press(Pad.Back) && Guide.IsVisible,
+                GameRunner.OpenExitBox(),
                 g => Pad.Release(Pad.Back) && Pad.Press(Pad.Y) && g.gamestate == "exiting",
                 g => false,
             }).ToArray()));
