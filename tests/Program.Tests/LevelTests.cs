@@ -38,6 +38,18 @@ namespace Program.Tests
             }).ToArray());
         }
 
+        // J5: the entering screen's font draws every tip that loadInfo holds.
+        [Fact]
+        public void EveryTipFitsTheFont()
+        {
+            GameRunner.Play(g =>
+            {
+                foreach (string tip in g.Get<string[]>("infoString"))
+                    g.Get<Microsoft.Xna.Framework.Graphics.SpriteFont>("spriteFont").MeasureString(tip);
+                return true;
+            });
+        }
+
         // Every level 1..30 builds through getMap and buildMap, every brick inside the play field.
         [Fact]
         public void EveryLevelBuildsInsideThePlayField()

@@ -28,7 +28,7 @@ namespace Program.Tests
 
         static string NewFolder()
         {
-            return Directory.CreateTempSubdirectory("doconoid").FullName;
+            return Directory.CreateTempSubdirectory("scores").FullName;
         }
 
         // J13: a game over puts the gamer's score on the HUD and game-over lists; a lower one adds nothing.
