@@ -3,6 +3,7 @@ using System.Collections;
 using System.Linq;
 using DoCoNoid;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace Program.Tests
@@ -44,8 +45,9 @@ namespace Program.Tests
         {
             GameRunner.Play(g =>
             {
+                SpriteFont font = g.Get<SpriteFont>("spriteFont");
                 foreach (string tip in g.Get<string[]>("infoString"))
-                    g.Get<Microsoft.Xna.Framework.Graphics.SpriteFont>("spriteFont").MeasureString(tip);
+                    font.MeasureString(tip);
                 return true;
             });
         }
@@ -67,7 +69,7 @@ namespace Program.Tests
                     Assert.Equal(Bricks(g.Get<int[,]>("map")), blocks.Count);
                     foreach (object block in blocks)
                     {
-                        Rectangle r = (Rectangle)block.GetType().GetField("rectangle").GetValue(block);
+                        Rectangle r = block.Get<Rectangle>("rectangle");
                         Assert.InRange(r.X, 32, 640 - 32);
                         Assert.InRange(r.Y, 32, 480);
                     }
