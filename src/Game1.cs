@@ -1691,6 +1691,7 @@ namespace DoCoNoid
         {
             score = 0;
             combo = 0;
+            multiplyer = 0;
             ballsLeft = 5;
             shells = 0;
             buttonAisVisible = true;
@@ -2845,6 +2846,8 @@ namespace DoCoNoid
                         // list and starts syncing with it.
                         mScores = new SpynDoctor.TopScoreListContainer(1, 10);
                         mSyncManager.start(mPlayer, mScores);
+                        storageState = StorageState.NotSaving;
+                        mode = SaveLoadMode.None;
                     }
                     break;
 
@@ -2931,6 +2934,8 @@ namespace DoCoNoid
                     storageContainer.Dispose();
                     storageContainer = null;
                     storageState = StorageState.NotSaving;
+                    // A gamer who signed in before the load started the sync without a list.
+                    mSyncManager.start(mPlayer, mScores);
                 }
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using DoCoNoid;
 using Microsoft.Xna.Framework;
@@ -8,15 +9,23 @@ namespace Program.Tests
 {
     public class IntroTests
     {
-        // J1: the game starts on the intro in a whole 800x600 window; Start after the intro delay
-        // opens the title.
+        static int Resources(Game1 g)
+        {
+            return g.GraphicsDevice.Get<List<WeakReference>>("_resources").Count;
+        }
+
+        // J1: the game starts on the intro in a whole 800x600 window, and drawing it does not
+        // pile up graphics resources; Start after the intro delay opens the title.
         [Fact]
         public void StartOnTheIntroOpensTheTitle()
         {
+            int resources = 0;
             GameRunner.Play(new Func<Game1, bool>[]
             {
-                GameRunner.Wait(30),
-                g => GameRunner.Capture = true,
+                GameRunner.Wait(10),
+                g => (resources = Resources(g)) > 0,
+                GameRunner.Wait(20),
+                g => { Assert.InRange(Resources(g), 0, resources + 5); return GameRunner.Capture = true; },
                 g =>
                 {
                     Assert.Equal("intro", g.gamestate);

@@ -272,7 +272,7 @@ namespace Program.Tests
             finally { Guide.SimulateTrialMode = true; }
         }
 
-        // J11: Start pauses; Resume continues; Exit returns to a reset title.
+        // J11: Start pauses; Resume continues; Exit returns to a reset title, multiplier included.
         [Fact]
         public void PauseResumesOrExitsToTheTitle()
         {
@@ -283,12 +283,13 @@ namespace Program.Tests
                 g => Pad.Release(Pad.Start),
                 GameRunner.Wait(25),
                 g => Pad.Press(Pad.A) && g.gamestate == "gameplay",
-                g => Pad.Release(Pad.A) && Pad.Press(Pad.Start) && g.gamestate == "paus",
+                g => { g.Set("multiplyer", 3); return Pad.Release(Pad.A) && Pad.Press(Pad.Start) && g.gamestate == "paus"; },
                 g => Pad.Release(Pad.Start) && Pad.Press(Pad.Down) && g.Get<int>("titleButtons") == 2,
                 g => Pad.Release(Pad.Down) && Pad.Press(Pad.A) && g.gamestate == "title",
                 g =>
                 {
                     Assert.Equal(5, g.Get<int>("ballsLeft"));
+                    Assert.Equal(0, g.Get<int>("multiplyer"));
                     Assert.Equal(0, Bricks(g));
                     Assert.Equal(1, g.Get<int>("titleButtons"));
                     return true;

@@ -93,7 +93,23 @@ namespace Program.Tests
             }).ToArray()));
         }
 
-        // J17: sign-in starts the sync with the list the game holds; Exit stops it before the game closes.
+        // J14: a container that cannot be opened gives one empty list, kept from then on.
+        [Fact]
+        public void AContainerThatCannotBeOpenedGivesOneEmptyList()
+        {
+            string home = NewFolder();
+            File.WriteAllText(Path.Combine(home, "DocoContainer"), "");
+            object scores = null;
+            FullGameOnLive(home, () => GameRunner.Play(GameRunner.ToTitle().Concat(new Func<Game1, bool>[]
+            {
+                g => (scores = g.Get<object>("mScores")) != null,
+                GameRunner.Wait(5),
+                g => { Assert.Same(scores, g.Get<object>("mScores")); return true; },
+            }).ToArray()));
+        }
+
+        // J17: sign-in starts the sync with the list the game holds, and the loaded list once it is
+        // loaded; Exit stops it before the game closes.
         [Fact]
         public void SignInStartsTheSyncAndExitStopsIt()
         {
@@ -107,7 +123,12 @@ namespace Program.Tests
                     Assert.Same(SignedInGamer.Profile, sync.Get<SignedInGamer>("gamer"));
                     return g.Get<object>("mScores") != null;
                 },
-                g => { SignedInGamer.SignOut(); return true; },
+                g =>
+                {
+                    Assert.Same(g.Get<object>("mScores"), sync.Get<object>("scores"));
+                    SignedInGamer.SignOut();
+                    return true;
+                },
                 g => sync.Get<object>("scores") == g.Get<object>("mScores"),
                 GameRunner.OpenExitBox(),
                 g => Pad.Release(Pad.Back) && Pad.Press(Pad.Y) && g.gamestate == "exiting",
