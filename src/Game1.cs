@@ -602,8 +602,8 @@ namespace DoCoNoid
                 pwrList.Add(new PWR(Content.Load<Texture2D>("pngs/PlussBalllBrick"), new Rectangle(safeWidth / 2, 0, 32, 16), maxX, maxY, 6, Color.White));
                 trackCue = soundBank.GetCue("GivePwr");
                 trackCue.Play();
-                // Blocks further drops until the pickup is caught. Catching it sets the flag back
-                // to true. A missed pickup keeps the flag false.
+                // Blocks further drops until the pickup is caught, missed or cleared, which sets
+                // the flag back to true.
                 plussBallPossible = false;
             }
 
@@ -1714,6 +1714,7 @@ namespace DoCoNoid
             pwrList.Clear();
             player.playerWidth = 64;
             steelBool = false;
+            plussBallPossible = true;
         }
 
         private void resetBalls()
@@ -2247,6 +2248,9 @@ namespace DoCoNoid
                                     catch (Exception)
                                     { }
                                 }
+                                // The shot is gone and the next one now stands at p.
+                                p--;
+                                break;
                             }
 
                             if (shotList[p].position.Y < 0)
@@ -2371,6 +2375,9 @@ namespace DoCoNoid
                                 player.playerWidth = 64;
                                 trackCue = soundBank.GetCue("WiderLoose");
                                 trackCue.Play();
+                                break;
+                            case 6:
+                                plussBallPossible = true;
                                 break;
                         }
                         pwrList.RemoveAt(n);
@@ -2980,11 +2987,12 @@ namespace DoCoNoid
 
         private void initClouds()
         {
-            // Rerolls once to avoid the same cloud texture twice in a row. Next(8) yields 0..7.
-            resultRand = randTwo.Next(8);
+            // Rerolls once to avoid the same cloud texture twice in a row. Next(1, 9) yields 1..8,
+            // one for each texture.
+            resultRand = randTwo.Next(1, 9);
             if (resultRand == savedResult)
             {
-                resultRand = randTwo.Next(8);
+                resultRand = randTwo.Next(1, 9);
             }
             int x = randOne.Next(800);
             int y = randOne.Next(400);
