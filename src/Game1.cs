@@ -1134,149 +1134,149 @@ namespace DoCoNoid
                         // blockHit). Codes 17–24 also pass a non-zero fifth argument. Any code not
                         // listed leaves an empty cell.
                         blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/RedBrick2"),
-                            new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16),safeWidth,safeHeight, 0,true, false));
+                            new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16),safeWidth,safeHeight, 0,true, false));
                     }
                     if (map[x, y] == 2)
                     {
                         blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/YellowBrick"),
-                            new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
+                            new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
                     }
                     if (map[x, y] == 3)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/GreenBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/GreenBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
                     }
                     if (map[x, y] == 4)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/TurkosBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/TurkosBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
                     }
                     if (map[x, y] == 5)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/BlueBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/BlueBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
                     }
                     if (map[x, y] == 6)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/PinkBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/PinkBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
                     }
                     if (map[x, y] == 7)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/SwedishBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/SwedishBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
                     }
                     if (map[x, y] == 8)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/RedBullBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/RedBullBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
                     }
                     if (map[x, y] == 9)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/RedBrick2"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), safeWidth, safeHeight, 0, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/RedBrick2"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), safeWidth, safeHeight, 0, true, true));
                     }
                     if (map[x, y] == 10)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/YellowBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/YellowBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
                     }
                     if (map[x, y] == 11)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/GreenBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/GreenBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
                     }
                     if (map[x, y] == 12)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/TurkosBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/TurkosBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
                     }
                     if (map[x, y] == 13)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/BlueBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/BlueBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
                     }
                     if (map[x, y] == 14)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/PinkBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/PinkBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
                     }
                     if (map[x, y] == 15)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/SwedishBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/SwedishBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
                     }
                     if (map[x, y] == 16)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/RedBullBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/RedBullBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
                     }
                     if (map[x, y] == 17)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/RedBrick2"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), safeWidth, safeHeight, 4, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/RedBrick2"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), safeWidth, safeHeight, 4, true, true));
                     }
                     if (map[x, y] == 18)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/YellowBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 4, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/YellowBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 4, true, true));
                     }
                     if (map[x, y] == 19)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/GreenBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 4, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/GreenBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 4, true, true));
                     }
                     if (map[x, y] == 20)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/TurkosBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 4, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/TurkosBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 4, true, true));
                     }
                     if (map[x, y] == 21)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/BlueBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 6, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/BlueBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 6, true, true));
                     }
                     if (map[x, y] == 22)
                     {
                         blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/PinkBrick"),
-                            new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 6, true, true));
+                            new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 6, true, true));
                     }
                     if (map[x, y] == 23)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/SwedishBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 4, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/SwedishBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 4, true, true));
                     }
                     if (map[x, y] == 24)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/RedBullBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 6, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/RedBullBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 6, true, true));
                     }
                     if (map[x, y] == 25)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/WhiteBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/WhiteBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
                     }
                     if (map[x, y] == 26)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/BlackBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/BlackBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
                     }
                     if (map[x, y] == 27)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/GBBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/GBBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
                     }
                     if (map[x, y] == 28)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/GBBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/GBBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
                     }
                     if (map[x, y] == 29)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/WhiteBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/WhiteBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
                     }
                     if (map[x, y] == 30)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/BlackBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/BlackBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
                     }
                     if (map[x, y] == 31)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/GBBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/GBBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
                     }
                     if (map[x, y] == 32)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/GBBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/GBBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
                     }
                     if (map[x, y] == 33)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/SkinBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/SkinBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
                     }
                     if (map[x, y] == 34)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/SkinBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/SkinBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
                     }
                     if(map[x, y] == 35)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/XGreenBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/XGreenBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, false));
                     }
                     if(map[x, y] == 36)
                     {
-                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/XGreenBrick"), new Rectangle((int)offset + (int)startPos + 32 * y, (int)offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
+                        blockList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/XGreenBrick"), new Rectangle(offset + (int)startPos + 32 * y, offset + 16 * x, 32, 16), maxX, maxY, 0, true, true));
                     }
                 }
             }
@@ -1596,7 +1596,7 @@ namespace DoCoNoid
                 {
                     shieldList.Add(new SoftBlock(Content.Load<Texture2D>("pngs/Shield"),
                             new Rectangle(
-                            (int)offset + (76 * i),
+                            offset + (76 * i),
                             (int)player.playerY + 48, 76,
                             16), safeWidth, safeHeight, 0, true, false));
                 }
