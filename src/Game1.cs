@@ -814,7 +814,7 @@ namespace DoCoNoid
 
                 case "exiting":
                     exiting(spriteBatch);
-                    break; ;
+                    break;
             }
 
             // Draws at y 600, the bottom edge of the 600-pixel target.
@@ -2366,8 +2366,7 @@ namespace DoCoNoid
                 {
                     if (pwrList[n].position.Y > 600)
                     {
-                        int tempPwrType = pwrList[n].pwrType;
-                        switch (tempPwrType)
+                        switch (pwrList[n].pwrType)
                         {
                             // Letting a Wider pickup fall off the screen also shrinks the paddle
                             // back to 64.
@@ -2587,7 +2586,7 @@ namespace DoCoNoid
                         trackCue = soundBank.GetCue("MenuSound02");
                         trackCue.Play();
                     }
-                    else { titleButtons = 0 + titleButtons; };
+                    else { titleButtons = 0 + titleButtons; }
 
                     // The pause menu has only two items, so it wraps over 1..2.
                     if (titleButtons > 2)

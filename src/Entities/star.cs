@@ -35,11 +35,9 @@ namespace DoCoNoid.Entities
 
         public void draw (SpriteBatch spriteBatch)
         {
-            int ra;
-            ra = rand.Next(4);
             // A roll of 3 out of 0 to 3 steps back one frame, so about a quarter of the draws
             // advance, and the frame wraps from 1 to 64.
-            if (ra > 2)
+            if (rand.Next(4) > 2)
             {
                 frame--;
                 if (frame <= 1)
@@ -50,7 +48,7 @@ namespace DoCoNoid.Entities
             // Frames are 2 pixels apart, so frame 64 reads source x = 128.
             rectangle.X = frame * 2;
             rectangle.Width = 2;
-            spriteBatch.Draw(texture, new Vector2(position.X, position.Y), rectangle, Color.White);
+            spriteBatch.Draw(texture, position, rectangle, Color.White);
         }
 
         public void update ()
