@@ -343,7 +343,7 @@ namespace DoCoNoid
 
             loadInfo();
 
-            infoRand = Rand.Next(0, 26);
+            infoRand = Rand.Next(0, infoString.Length);
 
             base.Initialize();
         }
@@ -395,7 +395,7 @@ namespace DoCoNoid
 
             comboImage = Content.Load<Texture2D>("pngs/TESDT");
             
-            hud = new Hud(Content.Load<Texture2D>("BG/Hud2X2"), new Rectangle(0, 0, 800, 600), hudpos);
+            hud = new Hud(Content.Load<Texture2D>("BG/Hud2X2"), fullScreenRect, hudpos);
             dayNightBg = Content.Load<Texture2D>("BG/daynight7");
 
             btnStart = Content.Load<Texture2D>("Title/btnStart");
@@ -3097,10 +3097,10 @@ namespace DoCoNoid
         /// </summary>
         private void newRand()
         {
-            infoRand = Rand.Next(0, 26);
+            infoRand = Rand.Next(0, infoString.Length);
             if (infoRand == 0)
             {
-                infoRand = Rand.Next(0, 26);
+                infoRand = Rand.Next(0, infoString.Length);
             }
         }
 
