@@ -1416,13 +1416,13 @@ namespace DoCoNoid
                     tempBallRect = new Rectangle((int)j.position.X, (int)j.position.Y, 16, 16);
                     tempBlockRect = new Rectangle((int)blockList[i].position.X, (int)blockList[i].position.Y, 32, 16);
 
-                    Rectangle ballRight = new Rectangle(
+                    Rectangle ballTopLeft = new Rectangle(
                         (int)j.position.X, (int)j.position.Y,
                         1, 1);
 
-                    // ballRight is the ball's own top-left pixel and always lies inside
+                    // ballTopLeft is the ball's own top-left pixel and always lies inside
                     // tempBallRect, so this reduces to the ball touching the block.
-                    if (tempBallRect.Intersects(tempBlockRect) && ballRight.Intersects(tempBallRect))
+                    if (tempBallRect.Intersects(tempBlockRect) && ballTopLeft.Intersects(tempBallRect))
                     {
                         uint bounceDir = rectBlock(tempBallRect, tempBlockRect, 2, 1);
 

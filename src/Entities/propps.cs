@@ -4,8 +4,8 @@ using Microsoft.Xna.Framework.Graphics;
 namespace DoCoNoid.Entities
 {
     /// <summary>
-    /// draw keeps the source rectangle's Y and height, forces a width of 128, and uses the width
-    /// argument as the source X offset.
+    /// draw keeps the source rectangle's Y and height, forces a width of 128, and takes the source
+    /// X from sourceX.
     /// </summary>
     class Propps
     {
@@ -20,10 +20,10 @@ namespace DoCoNoid.Entities
             position = pos;
         }
 
-        public void draw (SpriteBatch spriteBatch, int width)
+        public void draw (SpriteBatch spriteBatch, int sourceX)
         {
             rectangle.Width = 128;
-            rectangle.X = width;
+            rectangle.X = sourceX;
             spriteBatch.Draw(texture, position, rectangle, Color.White);
         }
     }
