@@ -9,7 +9,7 @@ namespace Program.Tests
 {
     public class GuideTests
     {
-        // J12: Back on the title asks "Exit to Xbox Home?"; Yes (Y) exits once the sync has stopped.
+        // Back on the title asks "Exit to Xbox Home?"; Yes (Y) exits once the sync has stopped.
         [Fact]
         public void BackThenYesExitsTheGame()
         {
@@ -21,7 +21,7 @@ namespace Program.Tests
             }).ToArray());
         }
 
-        // J12: B cancels the box and the title stays.
+        // B cancels the box and the title stays.
         [Fact]
         public void BackThenCancelStaysOnTheTitle()
         {
@@ -34,7 +34,7 @@ namespace Program.Tests
             }).ToArray());
         }
 
-        // J15: the window title follows sign-in and sign-out; sign-out returns to the title.
+        // The window title follows sign-in and sign-out; sign-out returns to the title.
         [Fact]
         public void SignOutReturnsToTheTitleAndAsksForASignIn()
         {
@@ -54,7 +54,7 @@ namespace Program.Tests
             }).ToArray());
         }
 
-        // J4, J16: in trial the level stays at 1 and the Buy icon shows; the full game selects levels.
+        // In trial the level stays at 1 and the Buy icon shows; the full game selects levels.
         [Fact]
         public void LevelSelectIsForTheFullGameOnly()
         {
@@ -81,7 +81,7 @@ namespace Program.Tests
             finally { Guide.SimulateTrialMode = true; }
         }
 
-        // J16: once paid, the trial-end screen drops straight into play.
+        // Once paid, the trial-end screen drops straight into play.
         [Fact]
         public void PayingOnTheTrialEndScreenDropsIntoPlay()
         {

@@ -14,7 +14,7 @@ namespace Program.Tests
             return g.GraphicsDevice.Get<List<WeakReference>>("_resources").Count;
         }
 
-        // J1: the game starts on the intro in a whole 800x600 window, and drawing it does not
+        // The game starts on the intro in a whole 800x600 window, and drawing it does not
         // pile up graphics resources; Start after the intro delay opens the title.
         [Fact]
         public void StartOnTheIntroOpensTheTitle()

@@ -15,7 +15,7 @@ namespace Program.Tests
             return map.Cast<int>().Count(cell => cell != 0);
         }
 
-        // J5: Start on the title enters level 1 "Entrance"; A starts play with e01's bricks.
+        // Start on the title enters level 1 "Entrance"; A starts play with e01's bricks.
         [Fact]
         public void StartThenAPlaysLevelOneBuiltFromItsMap()
         {
@@ -39,7 +39,7 @@ namespace Program.Tests
             }).ToArray());
         }
 
-        // J5: the entering screen's font draws every tip that loadInfo holds.
+        // The entering screen's font draws every tip that loadInfo holds.
         [Fact]
         public void EveryTipFitsTheFont()
         {

@@ -19,7 +19,7 @@ namespace Program.Tests
             };
         }
 
-        // J2: Down moves the highlight Start -> How to -> Exit -> Start, Up goes back; menu cues play.
+        // Down moves the highlight Start -> How to -> Exit -> Start, Up goes back; menu cues play.
         [Fact]
         public void DownAndUpWrapOverTheThreeItems()
         {
@@ -43,7 +43,7 @@ namespace Program.Tests
             }).ToArray());
         }
 
-        // J3: How to + A opens the info screen; A there returns to the title.
+        // How to + A opens the info screen; A there returns to the title.
         [Fact]
         public void HowToShowsTheInfoScreenAndAReturns()
         {

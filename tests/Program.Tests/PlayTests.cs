@@ -56,7 +56,7 @@ namespace Program.Tests
             };
         }
 
-        // J6: the paddle moves and stops at the wall, Y doubles its speed; A launches a ball that
+        // The paddle moves and stops at the wall, Y doubles its speed; A launches a ball that
         // bounces off the paddle and scores 10 for each brick it breaks.
         [Fact]
         public void PaddleAndBallPlayTheLevel()
@@ -83,7 +83,7 @@ namespace Program.Tests
             }));
         }
 
-        // J7: caught pickups apply, a missed Wider shrinks the paddle, shots spend shells and break
+        // Caught pickups apply, a missed Wider shrinks the paddle, shots spend shells and break
         // bricks, and the extra-ball pickup falls at a score threshold.
         [Fact]
         public void PickupsApplyAndShotsBreakBricks()
@@ -134,7 +134,7 @@ namespace Program.Tests
             return true;
         }
 
-        // J6 rules: a full combo raises the multiplier; a two-hit brick is marked by its first hit
+        // A full combo raises the multiplier; a two-hit brick is marked by its first hit
         // and removed by its second, each scoring 10 x the multiplier; sliding bricks move a pixel
         // a frame and wrap at the wall.
         [Fact]
@@ -185,7 +185,7 @@ namespace Program.Tests
             }));
         }
 
-        // J8: B with one ball and a full meter slows play, blackens the ball and hides the sky;
+        // B with one ball and a full meter slows play, blackens the ball and hides the sky;
         // releasing B ends it.
         [Fact]
         public void HoldingBGivesBulletTime()
@@ -210,7 +210,7 @@ namespace Program.Tests
             }));
         }
 
-        // J9: a fallen last ball costs a ball; at 0 the game is over, and A gives a reset title.
+        // A fallen last ball costs a ball; at 0 the game is over, and A gives a reset title.
         [Fact]
         public void LosingTheLastBallsEndsTheGame()
         {
@@ -232,7 +232,7 @@ namespace Program.Tests
             }));
         }
 
-        // J10: clearing level 1 enters level 2; in trial, clearing level 3 ends at the trial-end
+        // Clearing level 1 enters level 2; in trial, clearing level 3 ends at the trial-end
         // screen, where A enters level 1.
         [Fact]
         public void ClearingLevelsMovesOnUntilTheTrialEnds()
@@ -253,7 +253,7 @@ namespace Program.Tests
             }));
         }
 
-        // J10: in the full game level 30 wraps to 1, and difficulty rises past 10 cleared levels.
+        // In the full game level 30 wraps to 1, and difficulty rises past 10 cleared levels.
         [Fact]
         public void LevelThirtyWrapsToOneAndDifficultyRises()
         {
@@ -272,7 +272,7 @@ namespace Program.Tests
             finally { Guide.SimulateTrialMode = true; }
         }
 
-        // J11: Start pauses; Resume continues; Exit returns to a reset title, multiplier included.
+        // Start pauses; Resume continues; Exit returns to a reset title, multiplier included.
         [Fact]
         public void PauseResumesOrExitsToTheTitle()
         {

@@ -31,7 +31,7 @@ namespace Program.Tests
             return Directory.CreateTempSubdirectory("scores").FullName;
         }
 
-        // J13: a game over puts the gamer's score on the HUD and game-over lists; a lower one adds nothing.
+        // A game over puts the gamer's score on the HUD and game-over lists; a lower one adds nothing.
         [Fact]
         public void GameOverEntersTheBestScoreOfTheGamerOnce()
         {
@@ -56,7 +56,7 @@ namespace Program.Tests
             }).ToArray());
         }
 
-        // J14: a game over in the full game saves save.txt in DocoContainer; a new run loads it.
+        // A game over in the full game saves save.txt in DocoContainer; a new run loads it.
         [Fact]
         public void ScoresAreSavedAndLoadedInTheStorageContainer()
         {
@@ -75,7 +75,7 @@ namespace Program.Tests
             });
         }
 
-        // J14: a missing save.txt gives an empty list.
+        // A missing save.txt gives an empty list.
         [Fact]
         public void AMissingSaveFileGivesAnEmptyList()
         {
@@ -93,7 +93,7 @@ namespace Program.Tests
             }).ToArray()));
         }
 
-        // J14: a container that cannot be opened gives one empty list, kept from then on.
+        // A container that cannot be opened gives one empty list, kept from then on.
         [Fact]
         public void AContainerThatCannotBeOpenedGivesOneEmptyList()
         {
@@ -108,7 +108,7 @@ namespace Program.Tests
             }).ToArray()));
         }
 
-        // J17: sign-in starts the sync with the list the game holds, and the loaded list once it is
+        // Sign-in starts the sync with the list the game holds, and the loaded list once it is
         // loaded; Exit stops it before the game closes.
         [Fact]
         public void SignInStartsTheSyncAndExitStopsIt()
