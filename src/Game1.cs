@@ -2711,14 +2711,14 @@ namespace DoCoNoid
         {
             SpynDoctor.TopScoreEntry entry = new SpynDoctor.TopScoreEntry(mPlayer.Gamertag, score);
             mScores.addEntry(listIndex, entry, mSyncManager);
-            debugOutEntries();
+            fillScoreLists();
         }
 
         /// <summary>
         /// Copies up to 10 entries from the score list into the two text lists used by the HUD and
         /// the game-over screen.
         /// </summary>
-        private void debugOutEntries()
+        private void fillScoreLists()
         {
             int maxNumOfEntries = 10;
             int destIndex = 0;
@@ -2925,7 +2925,7 @@ namespace DoCoNoid
                         if (mScores == null)
                         {
                             mScores = new SpynDoctor.TopScoreListContainer(reader);
-                            debugOutEntries();
+                            fillScoreLists();
                         }
                         stream.Close();
                     }
